@@ -21,15 +21,15 @@
              // if null, clear presence
              if (!(JellyfinAPI.Jellyfin().Result == null))
              {
-                 // Start is now minus the index-5 time; End adds the span from index 5 to index 4
-                 // to now, e.g. 600s minus 200s gives End = now + 400.
+                 // Start is now minus the index-5 position played; End adds the span from index 5
+                 // to index 4 to now, e.g. 600s minus 200s gives End = now + 400.
                  Discord.Activity activity = new Discord.Activity
                  {
                      Details = arr.GetValue(Int32.Parse("2")).ToString(),
                      State = arr.GetValue(Int32.Parse("3")).ToString(),
                      Timestamps =
              {
-                 Start = Utils.DateTimeInUnix(System.DateTime.Now) - Utils.DateTimeInUnix(DateTime.Parse(arr.GetValue(Int32.Parse("5")).ToString())), // 5th pass from cs jelly api
+                 Start = Utils.DateTimeInUnix(System.DateTime.Now - (DateTime.Parse(arr.GetValue(Int32.Parse("5")).ToString()) - DateTime.MinValue)), // 5th pass from cs jelly api
                  End = Utils.DateTimeInUnix(Convert.ToDateTime(DateTime.Now)) + (Utils.DateTimeInUnix(DateTime.Parse(arr.GetValue(Int32.Parse("4")).ToString())) - Utils.DateTimeInUnix(DateTime.Parse(arr.GetValue(Int32.Parse("5")).ToString()))), // 4th pass from cs jelly api
              },
                      Assets =

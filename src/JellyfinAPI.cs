@@ -77,12 +77,12 @@ namespace JellyfinRPC
             {
                 try
                 {
-                    // As in GetCurrentlyPlaying, the server is only asked when no JellyfinToken is
-                    // stored. Every other path falls back to the "jellyfin_logo" name.
-                    if (ConfigManager.GetEntry("JellyfinToken") == "")
+                    // As in GetCurrentlyPlaying, the stored JellyfinToken is sent as api_key when
+                    // there is one, else the APIKey. A failure falls back to the "jellyfin_logo" name.
+                    var apiKey = ConfigManager.GetEntry("JellyfinToken") != "" ? ConfigManager.GetEntry("JellyfinToken") : ConfigManager.GetEntry("APIKey");
                     {
                         // Get Server Info -- Logo URL Is Needed
-                        var getServerInfo = await http.GetAsync($"{ConfigManager.GetEntry("ServerURL")}/System/Info?api_key={ConfigManager.GetEntry("APIKey")}");
+                        var getServerInfo = await http.GetAsync($"{ConfigManager.GetEntry("ServerURL")}/System/Info?api_key={apiKey}");
                         getServerInfo.EnsureSuccessStatusCode();
 
                         var response = await getServerInfo.Content.ReadAsStringAsync();
@@ -107,12 +107,12 @@ namespace JellyfinRPC
             {
                 try
                 {
-                    // Sessions are read with the APIKey query parameter only when no JellyfinToken
-                    // is stored. Otherwise nothing is requested and null is returned.
-                    if (ConfigManager.GetEntry("JellyfinToken") == "")
+                    // Sessions are read with the stored JellyfinToken as api_key when there is one,
+                    // else with the APIKey.
+                    var apiKey = ConfigManager.GetEntry("JellyfinToken") != "" ? ConfigManager.GetEntry("JellyfinToken") : ConfigManager.GetEntry("APIKey");
                     {
                         // Get All The Current Sessions
-                        var getSessions = await http.GetAsync($"{ConfigManager.GetEntry("ServerURL")}/Sessions?api_key={ConfigManager.GetEntry("APIKey")}");
+                        var getSessions = await http.GetAsync($"{ConfigManager.GetEntry("ServerURL")}/Sessions?api_key={apiKey}");
                         getSessions.EnsureSuccessStatusCode();
 
                         var response = await getSessions.Content.ReadAsStringAsync();
@@ -371,8 +371,7 @@ namespace JellyfinRPC
 
                             if (accessToken != null && accessToken != "")
                             {
-                                // Storing the token switches later session and logo reads onto the
-                                // branch that skips the APIKey requests.
+                                // Later session and logo reads send this token as api_key.
                                 ConfigManager.SetEntry("JellyfinToken", accessToken);
                                 authSuccess = true;
 
