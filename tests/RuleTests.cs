@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Threading.Tasks;
 using JellyfinRPC;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -78,7 +79,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void PresenceIsClearedWhenNothingPlaysOrTheServerFails()
+    public async Task PresenceIsClearedWhenNothingPlaysOrTheServerFails()
     {
         var discord = new Discord.Discord(DiscordRPC.discordAppID, Discord.CreateFlags.NoRequireDiscord);
         Assert.NotNull(Stand.Pass(discord));
@@ -87,7 +88,7 @@ public class RuleTests
         Stand.Reset();
         Assert.NotNull(Stand.Pass(discord));
         ConfigManager.SetEntry("APIKey", "wrong");
-        Assert.Null(JellyfinAPI.Jellyfin().Result);
+        Assert.Null(await JellyfinAPI.Jellyfin());
         Assert.Null(Stand.Pass(discord));
     }
 }
