@@ -78,7 +78,7 @@ namespace JellyfinRPC
                 try
                 {
                     // As in GetCurrentlyPlaying, the stored JellyfinToken is sent as api_key when
-                    // there is one, else the APIKey. A failure falls back to the "jellyfin_logo" name.
+                    // there is one, else the APIKey. Every failure falls back to "jellyfin_logo".
                     var apiKey = ConfigManager.GetEntry("JellyfinToken") != "" ? ConfigManager.GetEntry("JellyfinToken") : ConfigManager.GetEntry("APIKey");
                     {
                         // Get Server Info -- Logo URL Is Needed
