@@ -13,7 +13,6 @@ namespace Discord
 
     public enum CreateFlags
     {
-        Default,
         NoRequireDiscord
     }
 
