@@ -41,14 +41,13 @@ public class JobTests
     {
         var form = Stand.OpenWindow();
         var shown = Stand.On(form, () => form.Controls["textBox3"].Text);
-        Stand.On(form, () =>
+        form.Invoke(new Action(() =>
         {
             form.Controls["textBox1"].Text = "http://media.local:8096";
             form.Controls["textBox4"].Text = "42";
             ((Button)form.Controls["button1"]).PerformClick();
             form.Close();
-            return 0;
-        });
+        }));
         Assert.Equal(Stand.UserId, shown);
         Assert.Equal("http://media.local:8096", ConfigManager.GetEntry("ServerURL"));
         var file = File.ReadAllLines(Path.Combine(Environment.GetEnvironmentVariable("appdata"), "JellyfinRPC", "Config.txt"));
@@ -85,7 +84,7 @@ public class JobTests
     {
         var form = Stand.OpenWindow();
         Func<string> label9 = () => Stand.On(form, () => form.label9.Text);
-        Stand.On(form, () => { ((Button)form.Controls["button3"]).PerformClick(); return 0; });
+        form.Invoke(new Action(((Button)form.Controls["button3"]).PerformClick));
         for (var i = 0; i < 100 && !Regex.IsMatch(label9(), "^[0-9]+$"); i++) Thread.Sleep(100);
         using (var http = new HttpClient())
         {
@@ -94,7 +93,7 @@ public class JobTests
         }
         for (var i = 0; i < 100 && label9() != "Authentication Successful."; i++) Thread.Sleep(100);
         var text = label9();
-        Stand.On(form, () => { form.Close(); return 0; });
+        form.Invoke(new Action(form.Close));
         Assert.Equal("Authentication Successful.", text);
         ConfigManager.SetEntry("APIKey", "");
         Assert.Equal("Season 2, Episode 5", Stand.Pass().State);
