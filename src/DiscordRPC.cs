@@ -19,7 +19,7 @@
              // strings read at indices 4 and 5.
              var arr = JellyfinAPI.Jellyfin().Result?.Split('|');
              // if null, clear presence
-             if (!(JellyfinAPI.Jellyfin().Result == null))
+             if (!(arr == null))
              {
                  // Start is now minus the index-5 position played; End adds the span from index 5
                  // to index 4 to now, e.g. 600s minus 200s gives End = now + 400.
