@@ -19,29 +19,29 @@
              // strings read at indices 4 and 5.
              var arr = JellyfinAPI.Jellyfin().Result?.Split('|');
              // if null, clear presence
-             if (!(arr == null))
+             if (arr != null)
              {
                  // Start is now minus the index-5 position played; End adds the span from index 5
                  // to index 4 to now, e.g. 600s minus 200s gives End = now + 400.
                  Discord.Activity activity = new Discord.Activity
                  {
-                     Details = arr.GetValue(Int32.Parse("2")).ToString(),
-                     State = arr.GetValue(Int32.Parse("3")).ToString(),
+                     Details = arr[2],
+                     State = arr[3],
                      Timestamps =
              {
-                 Start = Utils.DateTimeInUnix(System.DateTime.Now - (DateTime.Parse(arr.GetValue(Int32.Parse("5")).ToString()) - DateTime.MinValue)), // 5th pass from cs jelly api
-                 End = Utils.DateTimeInUnix(Convert.ToDateTime(DateTime.Now)) + (Utils.DateTimeInUnix(DateTime.Parse(arr.GetValue(Int32.Parse("4")).ToString())) - Utils.DateTimeInUnix(DateTime.Parse(arr.GetValue(Int32.Parse("5")).ToString()))), // 4th pass from cs jelly api
+                 Start = Utils.DateTimeInUnix(DateTime.Now - (DateTime.Parse(arr[5]) - DateTime.MinValue)), // 5th pass from cs jelly api
+                 End = Utils.DateTimeInUnix(DateTime.Now) + (Utils.DateTimeInUnix(DateTime.Parse(arr[4])) - Utils.DateTimeInUnix(DateTime.Parse(arr[5]))), // 4th pass from cs jelly api
              },
                      Assets =
              {
-                 LargeImage = arr.GetValue(Int32.Parse("0")).ToString(),
-                 LargeText = arr.GetValue(Int32.Parse("1")).ToString() // 1st pass from cs jelly api
+                 LargeImage = arr[0],
+                 LargeText = arr[1] // 1st pass from cs jelly api
              },
                  };
 
                  // Written before the SDK callback, so the status line shows even if the update
                  // later fails.
-                 StatusManager.WriteStatusLine(string.Format("Details: {0}, State:{1}", arr.GetValue(Int32.Parse("2")), arr.GetValue(Int32.Parse("3"))));
+                 StatusManager.WriteStatusLine(string.Format("Details: {0}, State:{1}", arr[2], arr[3]));
 
                  activityManager.UpdateActivity(activity, (result) =>
                  {
