@@ -39,8 +39,8 @@
                      // Split on every '=' and rejoin the tail, so "a=b=c" maps key "a" to "b=c"; a
                      // line with no '=' maps to an empty value, and a later duplicate key
                      // overwrites an earlier one.
-                     string[] splitString = line.Split("=".First());
-                     cfgEntries[splitString.First().Trim()] = string.Join("=", splitString.Skip(1)).Trim();
+                     string[] splitString = line.Split(SEPERATOR.First());
+                     cfgEntries[splitString.First().Trim()] = string.Join(SEPERATOR, splitString.Skip(1)).Trim();
                      line = reader.ReadLine();
                  }
              }
@@ -57,7 +57,7 @@
                  writer.WriteLine("**JellyfinDiscordRPC Config**");
                  foreach (KeyValuePair<string, string> pair in cfgEntries)
                  {
-                     writer.WriteLine(string.Join("=", new string[] { pair.Key.Trim(), pair.Value.Trim() }));
+                     writer.WriteLine(string.Join(SEPERATOR, new string[] { pair.Key.Trim(), pair.Value.Trim() }));
                  }
              }
          }
