@@ -50,12 +50,9 @@ namespace JellyfinRPC
                     // first artist.
                     var playingState = !playInfo.IsMusic ? (nowPlaying["SeriesName"] != null ? $"Season {playInfo.Season}, Episode {playInfo.Episode}" : "") : playInfo.Artist ?? "";
 
-                    var playingStart = playInfo.Duration;
-                    var playingEnd = playInfo.Progress;
-
                     // Six fields joined by "|" in a fixed order: image, album or "Jellyfin", title
                     // line, state line, then Duration and Progress.
-                    return $"{playingImage}|{playingWhat}|{playingTitle}|{playingState}|{playingStart}|{playingEnd}";
+                    return $"{playingImage}|{playingWhat}|{playingTitle}|{playingState}|{playInfo.Duration}|{playInfo.Progress}";
                 }
             }
             catch (System.Exception exception)
@@ -297,11 +294,9 @@ namespace JellyfinRPC
 
                 if (ConfigManager.GetEntry("ServerURL") != "")
                 {
-                    var username = Username;
-                    var pw = Password;
                     // The credentials are serialized from a Login object, so the JSON field names
                     // come from that type.
-                    Login login = new Login{username = username, pw = pw};
+                    Login login = new Login{username = Username, pw = Password};
                     string json = Newtonsoft.Json.JsonConvert.SerializeObject(login);
 
                     var authQuery = await http.PostAsync($"{ConfigManager.GetEntry("ServerURL")}/Users/AuthenticateByName", new StringContent(json, Encoding.UTF8, "application/json"));
